@@ -42,6 +42,7 @@ public class MainMenu : MonoBehaviour
             sounds.value = 0.5f;
             SoundSliderImage.fillAmount = 0.5f;
         }
+        SoundVolumeSetting();
     }
 
     private void OnEnable()

@@ -110,7 +110,7 @@ public class m_GameManager : MonoBehaviour {
 	public void btnContinue(){
 		if (LevelSelection.levelNumber < 4) {
 						LevelSelection.levelNumber++;
-						Application.LoadLevel (Application.loadedLevel - 1);
+						Application.LoadLevel ("Loading");
 				} else {
 						Application.LoadLevel (1);
 				}

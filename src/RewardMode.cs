@@ -1,0 +1,9 @@
+public enum RewardMode
+{
+    Circut,
+    Checkpoints,
+    LapKnockout,
+    SpeedTrap,
+    TimeTrial,
+    none
+}
