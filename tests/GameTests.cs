@@ -172,15 +172,13 @@ public class GameTests
     }
 
     [Fact]
-    public void EachLockedModeAsksForItsVideosAndAVideoRewardsOnce()
+    public void EachLockedModeAsksForItsVideosAndAVideoCountsForItsModeOnly()
     {
         Play(1);
         var modes = Get<ModeSelection>("ModeSelection");
         var texts = new[] { modes.txtcheckPoints, modes.txtknockout, modes.txtspeedTrap, modes.txttimeTrail };
         Assert.Equal(new[] { 3, 5, 8, 12 }.Select(n => "Watch " + n + " Videos To Unlock this mode."), texts.Select(t => t.text));
         modes.btnEvent("TimeTrial");
-        Frames();
-        ConsoliAds.Instance.ShowRewardedVideo(2);
         Frames();
         Assert.Equal(1, PlayerPrefs.GetInt("TRV"));
         Assert.Equal(0, PlayerPrefs.GetInt("KRV") + PlayerPrefs.GetInt("SRV") + PlayerPrefs.GetInt("CPRV"));
@@ -231,7 +229,7 @@ public class GameTests
     }
 
     [Fact]
-    public void LevelMarksFollowTheSavedCountTheNextUnlocksByAVideoAndALockedOneShowsPanelTwo()
+    public void LevelMarksFollowTheSavedCountTheNextUnlocksByOneVideoAndALockedOneShowsPanelTwo()
     {
         PlayerPrefs.SetInt("0Levels", 1);
         Play(3);
@@ -243,6 +241,7 @@ public class GameTests
         levels.btnEvents(4);
         Assert.Equal(new[] { false, false, true }, Active(levels.panels));
         levels.btnEvents(2);
+        ConsoliAds.Instance.ShowRewardedVideo(3);   // a second completion of the same video
         Frames();
         Assert.Equal(2, PlayerPrefs.GetInt("0Levels"));
         Assert.Equal("OOONL", Marks());
@@ -277,7 +276,7 @@ public class GameTests
     }
 
     [Fact]
-    public void VideosGiveCashThatBuysACarWhichThenPlays()
+    public void VideosGiveCashOnceEachThatBuysACarWhichThenPlays()
     {
         Play(4);
         var shop = Get<VehicleSelection>("VehicleSelection");
@@ -287,7 +286,9 @@ public class GameTests
         Frames(60);
         Assert.Equal(shop.car_specs[1].speed / 10, shop.filler[0].fillAmount, 2);
         shop.EarnCash();
+        ConsoliAds.Instance.ShowRewardedVideo(5);   // a second completion of the same video
         Frames();
+        Assert.Equal("3000", shop.txtcash.text);
         shop.EarnCash();
         Frames();
         Assert.Equal("6000", shop.txtcash.text);
