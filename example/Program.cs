@@ -3,12 +3,17 @@
 //   OBJECT MEMBER [ARG...]   calls the public method MEMBER of the scripts on OBJECT (a button's click),
 //                            or sets their public field MEMBER to ARG (the inspector, a slider moved)
 //   wait SECONDS             lets that much time pass
+//   deflate TEXT             writes TEXT as a stored deflate block and reads it back with a standard inflater
 // After each line it runs a frame and prints the screen, until input ends or the game quits.
 using System;
 using System.Globalization;
+using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Reflection;
+using System.Text;
 using RGSK;
+using Unity.IO.Compression;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -47,6 +52,11 @@ public static class Program
             for (float t = Step; t < float.Parse(words[1]); t += Step) Engine.Step(Step);
             return;
         }
+        if (words.FirstOrDefault() == "deflate")
+        {
+            Console.WriteLine(Deflate(string.Join(" ", words.Skip(1))));
+            return;
+        }
         var target = Engine.objects.FirstOrDefault(g => g.name == words.FirstOrDefault());
         if (target == null || words.Length < 2) throw new ArgumentException("Type OBJECT MEMBER [ARG...] with an object of this scene, or wait SECONDS.");
         var args = words.Skip(2).ToArray();
@@ -67,6 +77,16 @@ public static class Program
             }
         }
         throw new ArgumentException(words[0] + " has no " + words[1] + " that takes " + args.Length + " argument(s).");
+    }
+
+    static string Deflate(string text)
+    {
+        var data = Encoding.UTF8.GetBytes(text);
+        var block = new byte[data.Length + 16];
+        var output = new OutputBuffer(block);
+        new CopyEncoder().GetBlock(new DeflateInput { Buffer = data, Count = data.Length }, output, true);
+        using var inflater = new DeflateStream(new MemoryStream(block, 0, output.BytesWritten), CompressionMode.Decompress);
+        return BitConverter.ToString(block, 0, output.BytesWritten) + " -> " + new StreamReader(inflater).ReadToEnd();
     }
 
     // The loaded scene and each active object, indented under its parent, with what it shows.

@@ -126,10 +126,10 @@ public static class Scenes
         levels.skybox = Enumerable.Range(0, 3).Select(i => Art<Material>("Sky" + i)).ToArray();
         // Each track holds its level's route: the waypoints the camera flies along.
         levels.tracks = fly.tracks = Enumerable.Range(0, 3).Select(i => Obj("Track" + i)).ToArray();
-        foreach (var track in levels.tracks)
+        for (int t = 0; t < 3; t++)
         {
-            var route = Obj("Route", track);
-            float side = 40 + 20 * Array.IndexOf(levels.tracks, track);
+            var route = Obj("Route", levels.tracks[t]);
+            float side = 40 + 20 * t;
             for (int w = 0; w < 4; w++)
                 Obj("Waypoint" + w, route).transform.position = new Vector3(w == 1 || w == 2 ? side : 0, 5, w >= 2 ? side : 0);
         }
