@@ -58,7 +58,7 @@ public static class Program
             return;
         }
         var target = Engine.objects.FirstOrDefault(g => g.name == words.FirstOrDefault());
-        if (target == null || words.Length < 2) throw new ArgumentException("Type OBJECT MEMBER [ARG...] with an object of this scene, or wait SECONDS.");
+        if (target == null || words.Length < 2) throw new ArgumentException("Type OBJECT MEMBER [ARG...] with an object of this scene, wait SECONDS or deflate TEXT.");
         var args = words.Skip(2).ToArray();
         foreach (var script in target.GetComponents<Component>())
         {
