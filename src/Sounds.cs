@@ -34,8 +34,8 @@ public class Sounds : MonoBehaviour {
         isStart = true;
         if (PlayerPrefs.GetInt("StartSoundVolume") == 1)
         {
-            GameObject.FindWithTag("Player").GetComponent<RGSK.Car_Controller>().engineAudioSource.spatialBlend = PlayerPrefs.GetFloat("SoundVolume");
-            GameObject.FindWithTag("Player").GetComponent<RGSK.Car_Controller>().nitroAudioSource.spatialBlend = PlayerPrefs.GetFloat("SoundVolume");
+            GameObject.FindWithTag("Player").GetComponent<RGSK.Car_Controller>().engineAudioSource.spatialBlend = Mathf.Abs(PlayerPrefs.GetFloat("SoundVolume") - 1);
+            GameObject.FindWithTag("Player").GetComponent<RGSK.Car_Controller>().nitroAudioSource.spatialBlend = Mathf.Abs(PlayerPrefs.GetFloat("SoundVolume") - 1);
         }
         else
         {

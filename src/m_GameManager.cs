@@ -66,7 +66,7 @@ public class m_GameManager : MonoBehaviour {
 			trophies[1].SetActive(true);
 			trophies[2].SetActive(true);
 			Debug.Log("rrrrrrrrrrrrrrrrrrrr");
-			PlayerPrefs.SetInt("Trophies"+ModeSelection.m_modeNumber+LevelSelection.levelNumber,3);
+			PlayerPrefs.SetInt("Trophies"+ModeSelection.m_modeNumber+LevelSelection.levelNumber,Mathf.Max(3,PlayerPrefs.GetInt("Trophies"+ModeSelection.m_modeNumber+LevelSelection.levelNumber)));
 			
 		}
 		else if (statistics.rank == 2) {
@@ -74,23 +74,26 @@ public class m_GameManager : MonoBehaviour {
 			trophies[0].SetActive(false);
 			trophies[1].SetActive(true);
 			trophies[2].SetActive(true);
-			PlayerPrefs.SetInt("Trophies"+ModeSelection.m_modeNumber+LevelSelection.levelNumber,2);
+			PlayerPrefs.SetInt("Trophies"+ModeSelection.m_modeNumber+LevelSelection.levelNumber,Mathf.Max(2,PlayerPrefs.GetInt("Trophies"+ModeSelection.m_modeNumber+LevelSelection.levelNumber)));
 		}
 		else if (statistics.rank == 3) {
 			Debug.Log("ttttttttttttttttttttttttt");
 			trophies[0].SetActive(false);
 			trophies[1].SetActive(false);
 			trophies[2].SetActive(true);
-			PlayerPrefs.SetInt("Trophies"+ModeSelection.m_modeNumber+LevelSelection.levelNumber,1);
+			PlayerPrefs.SetInt("Trophies"+ModeSelection.m_modeNumber+LevelSelection.levelNumber,Mathf.Max(1,PlayerPrefs.GetInt("Trophies"+ModeSelection.m_modeNumber+LevelSelection.levelNumber)));
 		}
 		else{
 			Debug.Log("uuuuuuuuuuuuuuuuuuuuuuuuuuu");
 			trophies[0].SetActive(false);
 			trophies[1].SetActive(false);
 			trophies[2].SetActive(false);
-			PlayerPrefs.SetInt("Trophies"+ModeSelection.m_modeNumber+LevelSelection.levelNumber,0);
+			PlayerPrefs.SetInt("Trophies"+ModeSelection.m_modeNumber+LevelSelection.levelNumber,Mathf.Max(0,PlayerPrefs.GetInt("Trophies"+ModeSelection.m_modeNumber+LevelSelection.levelNumber)));
 		}
-		PlayerPrefs.SetInt("Position"+ModeSelection.m_modeNumber+LevelSelection.levelNumber,statistics.rank);
+		if(PlayerPrefs.GetInt("Position"+ModeSelection.m_modeNumber+LevelSelection.levelNumber)==0 || statistics.rank<PlayerPrefs.GetInt("Position"+ModeSelection.m_modeNumber+LevelSelection.levelNumber))
+		{
+			PlayerPrefs.SetInt("Position"+ModeSelection.m_modeNumber+LevelSelection.levelNumber,statistics.rank);
+		}
 		if(PlayerPrefs.GetFloat("m_TotalTime"+ModeSelection.m_modeNumber+LevelSelection.levelNumber)==0 || statistics.totalTimeCounter<PlayerPrefs.GetFloat("m_TotalTime"+ModeSelection.m_modeNumber+LevelSelection.levelNumber))
 		{
 			PlayerPrefs.SetFloat("m_TotalTime"+ModeSelection.m_modeNumber+LevelSelection.levelNumber,statistics.totalTimeCounter);

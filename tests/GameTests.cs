@@ -376,17 +376,17 @@ public class GameTests
     }
 
     [Fact]
-    public void TrophiesFollowTheRankOnlyAFasterTimeIsKeptAndAfterTheLastLevelModeSelectionLoads()
+    public void TrophiesFollowTheRankOnlyTheBestResultIsKeptAndAfterTheLastLevelModeSelectionLoads()
     {
         Play(6);
         var game = m_GameManager.instance;
-        foreach (var (rank, trophies) in new[] { (1, 3), (3, 1), (5, 0) })
+        foreach (var (rank, shown, trophies, position) in new[] { (3, 1, 1, 3), (1, 3, 3, 1), (5, 0, 3, 1) })
         {
             game.statistics.rank = rank;
             game.statistics.totalTimeCounter = 80 + rank;
             game.levelEnd(0, 0);
-            Assert.Equal(trophies, PlayerPrefs.GetInt("Trophies00"));
-            Assert.Equal(trophies, game.trophies.Count(t => t.activeSelf));
+            Assert.Equal(shown, game.trophies.Count(t => t.activeSelf));
+            Assert.Equal(new[] { trophies, position }, new[] { PlayerPrefs.GetInt("Trophies00"), PlayerPrefs.GetInt("Position00") });
         }
         Assert.Equal(81f, PlayerPrefs.GetFloat("m_TotalTime00"));
         LevelSelection.levelNumber = 4;
@@ -411,7 +411,7 @@ public class GameTests
         Frames(47);
         Assert.Equal(0f, car.engineAudioSource.spatialBlend);
         Frames();
-        Assert.Equal(0.9f, car.nitroAudioSource.spatialBlend);
+        Assert.Equal(0.1, car.nitroAudioSource.spatialBlend, 5);
         sounds.PlayGPMusic();
         Assert.True(sounds.GPSource.isPlaying);
         Assert.Same(sounds.GP, sounds.GPSource.clip);
