@@ -57,7 +57,7 @@ public class LevelSelection : MonoBehaviour {
     {
         SoundVolumeSetting();
         levelNumber = PlayerPrefs.GetInt(ModeSelection.m_modeNumber + "Levels");
-        activatingTack();
+        activatingTrack();
         activatingLevels(levelNumber);
         activatingPanel(0);
         for(int i =0;i<positionText.Length;i++)
@@ -86,15 +86,15 @@ public class LevelSelection : MonoBehaviour {
 
     private void OnEnable()
     {
-        ConsoliAds.onRewardedVideoAdCompletedEvent += RewardCompelete;
+        ConsoliAds.onRewardedVideoAdCompletedEvent += RewardComplete;
     }
 
     private void OnDisable()
     {
-        ConsoliAds.onRewardedVideoAdCompletedEvent -= RewardCompelete;
+        ConsoliAds.onRewardedVideoAdCompletedEvent -= RewardComplete;
     }
 
-    void RewardCompelete()
+    void RewardComplete()
     {
         if (!PluginsInitialization.isRewarded)
         {
@@ -115,7 +115,7 @@ public class LevelSelection : MonoBehaviour {
         }
     }
 
-    void activatingTack()
+    void activatingTrack()
     {
         for(int i =0;i<tracks.Length;i++)
         {
