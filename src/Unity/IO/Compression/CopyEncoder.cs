@@ -8,17 +8,13 @@ namespace Unity.IO.Compression
 
 		private const int MaxUncompressedBlockSize = 65536;
 
-		public CopyEncoder ()
-		{
-		}
-
 		public void GetBlock (DeflateInput input, OutputBuffer output, bool isFinal)
 		{
-			int num = 0;
+			int count = 0;
 			if (input != null) {
-				num = Math.Min (input.Count, output.FreeBytes - 5 - output.BitsInBuffer);
-				if (num > 65531) {
-					num = 65531;
+				count = Math.Min (input.Count, output.FreeBytes - PaddingSize - output.BitsInBuffer);
+				if (count > MaxUncompressedBlockSize - PaddingSize) {
+					count = MaxUncompressedBlockSize - PaddingSize;
 				}
 			}
 			if (isFinal) {
@@ -28,18 +24,17 @@ namespace Unity.IO.Compression
 				output.WriteBits (3, 0u);
 			}
 			output.FlushBits ();
-			this.WriteLenNLen ((ushort)num, output);
-			if (input != null && num > 0) {
-				output.WriteBytes (input.Buffer, input.StartIndex, num);
-				input.ConsumeBytes (num);
+			this.WriteLenNLen ((ushort)count, output);
+			if (input != null && count > 0) {
+				output.WriteBytes (input.Buffer, input.StartIndex, count);
+				input.ConsumeBytes (count);
 			}
 		}
 
 		private void WriteLenNLen (ushort len, OutputBuffer output)
 		{
 			output.WriteUInt16 (len);
-			ushort val = (ushort)~len;
-			output.WriteUInt16 (val);
+			output.WriteUInt16 ((ushort)~len);
 		}
 	}
 }
