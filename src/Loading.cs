@@ -16,18 +16,15 @@ public class Loading : MonoBehaviour {
 
         if (TrackSelection.trackNo == 0)
         {
-            AsyncOperation async = Application.LoadLevelAsync("1");
-            yield return async;
+            yield return Application.LoadLevelAsync("1");
         }
         else if (TrackSelection.trackNo == 1)
         {
-            AsyncOperation async = Application.LoadLevelAsync("2");
-            yield return async;
+            yield return Application.LoadLevelAsync("2");
         }
         else if (TrackSelection.trackNo == 2)
         {
-            AsyncOperation async = Application.LoadLevelAsync("3");
-            yield return async;
+            yield return Application.LoadLevelAsync("3");
         }
         Debug.Log("Loading complete");
 

@@ -61,8 +61,7 @@ public class RandomIconsHandling : MonoBehaviour
         {
 
             link_index[i] = DuplicationCheck(i);
-            int index = link_index[i];
-            icon_positions[i].sprite = icons[index];
+            icon_positions[i].sprite = icons[link_index[i]];
             anim[i].Play();
 
         }
@@ -99,18 +98,15 @@ public class RandomIconsHandling : MonoBehaviour
     {
         if (name == "1")
         {
-            int ind = link_index[0];
-            Application.OpenURL(links[ind]);
+            Application.OpenURL(links[link_index[0]]);
         }
         else if (name == "2")
         {
-            int ind = link_index[1];
-            Application.OpenURL(links[ind]);
+            Application.OpenURL(links[link_index[1]]);
         }
         else if (name == "3")
         {
-            int ind = link_index[2];
-            Application.OpenURL(links[ind]);
+            Application.OpenURL(links[link_index[2]]);
         }
 
     }
